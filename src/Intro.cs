@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Intro : MonoBehaviour {
+
+	public bool adsRemoved = false;
+
+	public void RemoveAds()
+	{
+		adsRemoved = true;
+	}
+}

@@ -318,7 +318,7 @@ public class RotateGirl : MonoBehaviour {
 			if (isDoubleTouch)
 			{
 				isDoubleTouch = false;
-				if ((System.DateTime.Now - startTimeDouble).Seconds*1000 + (System.DateTime.Now - startTimeDouble).Milliseconds < 500)
+				if ((System.DateTime.Now - startTimeDouble).TotalMilliseconds < 500)
 				{
 					RestartToStartValue();
 				}
@@ -330,7 +330,7 @@ public class RotateGirl : MonoBehaviour {
 			}
 			else
 			{
-				if ((System.DateTime.Now - startTimeTap).Seconds*1000 + (System.DateTime.Now - startTimeTap).Milliseconds < 150)
+				if ((System.DateTime.Now - startTimeTap).TotalMilliseconds < 150)
 				{
 					isDoubleTouch = true;
 				}

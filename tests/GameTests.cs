@@ -50,6 +50,17 @@ public class RotateGirlTests
 	}
 
 	[Fact]
+	public void ASecondTapAMinuteLaterIsNoDoubleTap()
+	{
+		doll.position = new Vector3(-6, 26.2f, 10);
+		Example.Tap();
+		var first = typeof(RotateGirl).GetField("startTimeDouble", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		first.SetValue(girl, ((DateTime)first.GetValue(girl)).AddSeconds(-60.2));
+		Example.Tap();
+		Assert.Equal(new Vector3(-6, 26.2f, 10), doll.position);
+	}
+
+	[Fact]
 	public void TargetGlidesTheCameraHolderThereAndTheBackgroundWithIt()
 	{
 		Vector3 target = new Vector3(0, 26.36067f, 0);

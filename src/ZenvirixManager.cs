@@ -62,7 +62,7 @@ public class ZenvirixManager: MonoBehaviour
         }
         else if (message == "RemoveAds")
         {
-            GameObject.Find("Camera intro").gameObject.GetComponent<Intro>().RemoveAds();
+            GameObject.Find("Camera intro").GetComponent<Intro>().RemoveAds();
         }
     }
     public void FacebookPosted(string message)

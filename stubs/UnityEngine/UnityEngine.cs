@@ -72,7 +72,6 @@ namespace UnityEngine
 			all.Add(this);
 		}
 
-		public GameObject gameObject => this;
 		public Renderer renderer => GetComponent<Renderer>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 		public static GameObject Find(string name) => all.FindLast(g => g.name == name);

@@ -72,7 +72,7 @@ public class RotateGirl : MonoBehaviour {
 			{
 				go_holder.transform.position = Vector3.Lerp(go_holder.transform.position, target, currentSmot* Time.deltaTime);
 				
-				float pomeraj = pozadinaHolderOff - (kameraHolderOff - (1f * go_holder.transform.position.y))/ koeficijentPomeraj;
+				float pomeraj = pozadinaHolderOff - (kameraHolderOff - go_holder.transform.position.y)/ koeficijentPomeraj;
 				
 				go_pozadine.transform.position = new Vector3(go_pozadine.transform.position.x, pomeraj, go_pozadine.transform.position.z);
 				
@@ -85,7 +85,7 @@ public class RotateGirl : MonoBehaviour {
 				{
 				go_holder.transform.position = Vector3.Lerp(go_holder.transform.position, target, this.smoothing*Time.deltaTime);
 				
-				float pomeraj = pozadinaHolderOff - (kameraHolderOff - (1f * go_holder.transform.position.y))/ koeficijentPomeraj;
+				float pomeraj = pozadinaHolderOff - (kameraHolderOff - go_holder.transform.position.y)/ koeficijentPomeraj;
 				
 				go_pozadine.transform.position = new Vector3(go_pozadine.transform.position.x, pomeraj, go_pozadine.transform.position.z);
 			}
